@@ -23,7 +23,15 @@ namespace Velrolor.Components
 	public class PanelEx : Panel ,INamingContainer,IPostBackDataHandler
 	{
 		string text;
-		bool Collapsed;//是否滚动
+		bool Collapsed//是否滚动
+		{
+			get
+			{
+				Object obj = ViewState["Collapsed"];
+				return (obj == null) ? false : (bool) obj;
+			}
+			set{ViewState["Collapsed"] = value;}
+		}
 		Unit OldHeight;//记录原始高度
 		private Unit m_BorderWidth;
 		private Color m_BorderColor;
@@ -258,7 +266,7 @@ namespace Velrolor.Components
 
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{//点击之后状态要变化
-			this.Collapsed = Collapsed ^ Collapsed;
+			this.Collapsed = !Collapsed;
 			if(Collapsed)
 			{
 				this.Height = Unit.Pixel(24);
