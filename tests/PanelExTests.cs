@@ -5,7 +5,6 @@ using System.IO;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Hosting;
-using Velrolor.Components;
 using Xunit;
 
 namespace Velrolor.Components.Tests
