@@ -252,6 +252,7 @@ namespace Velrolor.Components
 		protected override void OnInit(EventArgs e)
 		{
 			base.OnInit(e);
+			OldHeight = this.Height;//页面设置的高度
 			if (Page != null)
 				Page.RegisterRequiresPostBack(this);
 		}

@@ -21,7 +21,7 @@ namespace Velrolor.Components.Tests
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../example/Default.aspx"), Path.Combine(dir, "Default.aspx"), true);
 			File.WriteAllText(Path.Combine(dir, "Double.aspx"), "<%@ Page %>\n<%@ Register TagPrefix=\"vc\" Namespace=\"Velrolor.Components\" Assembly=\"Velrolor.Components\" %>\n"
 				+ "<form runat=\"server\"><vc:PanelEx id=\"Thin\" runat=\"server\" BorderStyle=\"Double\" BorderWidth=\"1px\" />\n"
-				+ "<vc:PanelEx id=\"Wide\" runat=\"server\" BorderStyle=\"Double\" BorderWidth=\"5px\" /></form>");
+				+ "<vc:PanelEx id=\"Wide\" runat=\"server\" BorderStyle=\"Double\" BorderWidth=\"5px\" Height=\"100px\" /></form>");
 			foreach (Type type in new Type[] { typeof(Site), typeof(PanelEx) })
 				File.Copy(type.Assembly.Location, Path.Combine(dir, "bin", Path.GetFileName(type.Assembly.Location)), true);
 			return (Site)ApplicationHost.CreateApplicationHost(typeof(Site), "/", dir);
@@ -40,12 +40,12 @@ namespace Velrolor.Components.Tests
 		static readonly Site Host = Site.Start();
 
 		// 把页面的隐藏字段放进查询字符串, 以 GET 回发
-		static string PostBack(string html)
+		static string PostBack(string page, string html)
 		{
 			string query = "";
 			foreach (Match field in Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]+\" value=\"([^\"]*)\""))
 				query += "&" + field.Groups[1].Value + "=" + HttpUtility.UrlEncode(HttpUtility.HtmlDecode(field.Groups[2].Value));
-			return Host.Get("Default.aspx", query.Substring(1));
+			return Host.Get(page, query.Substring(1));
 		}
 
 		[Fact]
@@ -72,12 +72,14 @@ namespace Velrolor.Components.Tests
 		[Fact]
 		public void EachPostBackTogglesHeightAndRaisesRoll()
 		{
-			string html = PostBack(Host.Get("Default.aspx", ""));
+			string html = PostBack("Default.aspx", Host.Get("Default.aspx", ""));
 			Assert.Contains("height:24px;width:320px;", html);
 			Assert.Contains("<span id=\"Label1\">Roll: 24px</span>", html);
-			html = PostBack(html);
+			html = PostBack("Default.aspx", html);
 			Assert.Contains("height:240px;width:320px;", html);
 			Assert.Contains("<span id=\"Label1\">Roll: 240px</span>", html);
+			// 展开时回到页面设置的高度
+			Assert.Contains("height:100px;width:320px;", PostBack("Double.aspx", PostBack("Double.aspx", Host.Get("Double.aspx", ""))));
 		}
 
 		[Fact]
